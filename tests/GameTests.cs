@@ -35,10 +35,10 @@ public class GameTests
 		return Engine.FindAll<BlockController> ();
 	}
 
-	static void Hold (string button)
+	/// <summary>Two frames by default: one of them is not a beat, and the second is too soon to move again.</summary>
+	static void Hold (string button, int frames = 2)
 	{
-		// Two frames: one of them is not a beat, and the second is too soon to move again.
-		for (int frame = 0; frame < 2; frame++) {
+		for (int frame = 0; frame < frames; frame++) {
 			Engine.HoldButton (button);
 			Engine.RunFrame (Play.DeltaTime);
 		}
@@ -170,10 +170,7 @@ public class GameTests
 			Play.Until (() => GlobalVariables.GET_BLOCK_AT (0, 1 + colour) == target);
 		}
 		// The last target is locked on side 0.
-		for (int frame = 0; frame < 20; frame++) {
-			Engine.HoldButton ("Left");
-			Engine.RunFrame (Play.DeltaTime);
-		}
+		Hold ("Left", 20);
 		Assert.Equal (0, Play.Side (target));
 		for (int side = 0; side < 12; side++) {
 			int filler = 0;
