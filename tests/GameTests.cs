@@ -24,9 +24,11 @@ public class GameTests
 			block.dropBlockOneRing ();
 	}
 
+	/// <summary>The beat has started since the last scene load.</summary>
 	static bool Started ()
 	{
-		return Play.Output.ToString ().Contains ("Sound: beat (BasicBeat)");
+		string output = Play.Output.ToString ();
+		return output.IndexOf ("Sound: beat (BasicBeat)", output.LastIndexOf ("Loading scene")) >= 0;
 	}
 
 	static List<BlockController> WaitForBatch ()
