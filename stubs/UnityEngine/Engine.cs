@@ -92,7 +92,7 @@ namespace UnityEngine
                 if (coroutine.frame < frame)
                     coroutine.Resume();
             coroutines.RemoveAll(coroutine => coroutine.done);
-            foreach (Object obj in toDestroy.ToArray())
+            foreach (Object obj in toDestroy)
                 obj.DestroyNow();
             toDestroy.Clear();
             if (sceneToLoad != null) {
