@@ -161,8 +161,8 @@ public class BlockController : MonoBehaviour
 			}
 		}
 
-		//decrement score
-		if (curRing > 4) {
+		//decrement score, unless a match has already cleared this block
+		if (curRing > 4 && GlobalVariables.GET_BLOCK_AT (curPos, curRing) == this) {
 			tellBlockToDestroy (10);
 		}
 

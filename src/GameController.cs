@@ -244,6 +244,9 @@ public class GameController : MonoBehaviour
 
 	private void dropAllBlocksOneRing ()
 	{
+		// Destroyed blocks leave the list. Landed blocks stay, so they fall again when the cells
+		// below them are cleared.
+		droppingBlocks.RemoveAll (block => block == null);
 		foreach (BlockController block in droppingBlocks) {
 			block.dropBlockOneRing ();
 		}

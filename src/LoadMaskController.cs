@@ -24,16 +24,16 @@ public class LoadMaskController : MonoBehaviour
     {
         createHexagon();
 
-        // The material's cutoff is set before the animation starts; this shared material is
-        // changed for every user of it.
+        // The cutoff is set before the animation starts, on the mask's own copy of the material,
+        // which the polygon's renderer made when it set the colour.
         if (isOpening)
         {
-            LoadMaskMaterial.SetFloat("_Cutoff", 0);
+            polygonMask.GetComponent<MeshRenderer>().material.SetFloat("_Cutoff", 0);
             OpenMask();
         }
         else
         {
-            LoadMaskMaterial.SetFloat("_Cutoff", 1);
+            polygonMask.GetComponent<MeshRenderer>().material.SetFloat("_Cutoff", 1);
             CloseMask();
         }
     }

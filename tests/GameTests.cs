@@ -123,6 +123,18 @@ public class GameTests
 		Assert.False (GlobalVariables.IS_POS_FILLED (full, 5));
 	}
 
+	[Fact]
+	public void ABatchBlockClearedAboveAnEmptiedCellNoLongerFalls ()
+	{
+		Play.Scene (1);
+		BlockController falling = WaitForBatch () [0];
+		int side = Play.Side (falling);
+		Land ((side, 0, falling.getColourNum ()), (side, 1, falling.getColourNum ()));
+		Play.Until (() => falling == null);
+		Play.Seconds (0.7f);
+		Assert.DoesNotContain (falling, GlobalVariables.CURRENTLY_FALLING);
+	}
+
 	static void FillTheBoard ()
 	{
 		List<(int, int, int)> cells = new List<(int, int, int)> ();

@@ -41,6 +41,11 @@ public class SceneTests
 		Play.Find<LoadMaskController> ("LoadMask").CloseMask (2);
 		Play.Until (() => SceneManager.GetActiveScene ().buildIndex == 2);
 		Assert.Equal (1f, mask.localScale.x);
+
+		// A mask that starts closed sets the cutoff on its own copy of the material.
+		Play.Find<LoadMaskController> ("LoadMask").isOpening = false;
+		Engine.RunFrame (Play.DeltaTime);
+		Assert.Equal (1f, Play.Find<MeshRenderer> ("Mask").material.GetFloat ("_Cutoff"));
 	}
 
 	[Fact]
