@@ -15,10 +15,10 @@ public class GameController : MonoBehaviour
 	private float barTime;
 	private float patternTime;
 
-	//The amr of time it has been since we last had a beat or bar or pattern triggered - (should be slightly over, so consider that).
-	private float timeUntilNextBeat;
-	private float timeUntilNextBar;
-	private float timeUntilNextPattern;
+	//The amount of time it has been since we last had a beat or bar or pattern triggered - (should be slightly over, so consider that).
+	private float timeSinceLastBeat;
+	private float timeSinceLastBar;
+	private float timeSinceLastPattern;
 
 	private bool beatThisFrame = false;
 	private bool barThisFrame = false;
@@ -44,9 +44,9 @@ public class GameController : MonoBehaviour
 		droppingBlocks.Clear ();
 		gameStarted = false;
 		spawnNewBlock = false;
-		this.timeUntilNextBeat = 0;
-		this.timeUntilNextBar = 0;
-		this.timeUntilNextPattern = 0;
+		this.timeSinceLastBeat = 0;
+		this.timeSinceLastBar = 0;
+		this.timeSinceLastPattern = 0;
 		// At 100 BPM a beat is 0.6 s, a bar 2.4 s and a pattern 7.2 s.
 		beatTime = 60f / BPM;
 		barTime = beatsPerBar * beatTime;
@@ -220,24 +220,24 @@ public class GameController : MonoBehaviour
 		barThisFrame = false;
 		patternThisFrame = false;
 
-		this.timeUntilNextBeat += Time.deltaTime;
-		this.timeUntilNextBar += Time.deltaTime;
-		this.timeUntilNextPattern += Time.deltaTime;
+		this.timeSinceLastBeat += Time.deltaTime;
+		this.timeSinceLastBar += Time.deltaTime;
+		this.timeSinceLastPattern += Time.deltaTime;
 
 		// Subtracting keeps the overshoot, so beats don't drift over time. A long frame still
 		// fires at most one beat.
-		if (timeUntilNextBeat >= beatTime) {
-			timeUntilNextBeat -= beatTime;
+		if (timeSinceLastBeat >= beatTime) {
+			timeSinceLastBeat -= beatTime;
 			beatThisFrame = true;
 		}
 
-		if (timeUntilNextBar >= barTime) {
-			timeUntilNextBar -= barTime;
+		if (timeSinceLastBar >= barTime) {
+			timeSinceLastBar -= barTime;
 			barThisFrame = true;
 		}
 
-		if (timeUntilNextPattern >= patternTime) {
-			timeUntilNextPattern -= patternTime;
+		if (timeSinceLastPattern >= patternTime) {
+			timeSinceLastPattern -= patternTime;
 			patternThisFrame = true;
 		}
 	}
