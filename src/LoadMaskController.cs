@@ -41,8 +41,8 @@ public class LoadMaskController : MonoBehaviour
     //Custom Methods
     void createHexagon()
     {
-        RegularPolygonCreator test = new RegularPolygonCreator("Mask", 6, maskSize, LoadMaskMaterial, Color.black);
-        polygonMask = test.gameObject;
+        RegularPolygonCreator creator = new RegularPolygonCreator("Mask", 6, maskSize, LoadMaskMaterial, Color.black);
+        polygonMask = creator.gameObject;
 
         // Moved 6 units toward negative z so it sits apart in depth from the board polygons.
         polygonMask.transform.position += Vector3.back * 6;
