@@ -6,7 +6,7 @@ public class ArrowController : MonoBehaviour
 	public int pieceColour = 1;
 	public Material ArrowMaterial;
 
-	private bool toWhite = true;
+	private bool toPieceColour = true;
 	private float countToDelay;
 	private Material assignedMaterial;
 	private float lerpValue;
@@ -31,17 +31,17 @@ public class ArrowController : MonoBehaviour
 		// second each way. pieceColour is read every frame, so a change made from outside shows on
 		// the next pulse.
 		if (countToDelay >= delayTime) {
-			if (toWhite) {
+			if (toPieceColour) {
 				lerpValue += Time.deltaTime;
 				assignedMaterial.color = Color32.Lerp(GlobalVariables.BACKGROUND_COLOUR, GlobalVariables.pieceColours[pieceColour], lerpValue);
 				if (lerpValue >= 1f) {
-					toWhite = false;
+					toPieceColour = false;
 				}
 			} else {
 				lerpValue -= Time.deltaTime;
 				assignedMaterial.color = Color32.Lerp(GlobalVariables.BACKGROUND_COLOUR, GlobalVariables.pieceColours[pieceColour], lerpValue);
 				if (lerpValue <= 0f) {
-					toWhite = true;
+					toPieceColour = true;
 				}
 			}
 		}
