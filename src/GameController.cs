@@ -313,7 +313,7 @@ public class GameController : MonoBehaviour
 	IEnumerator CreateBlocks ()
 	{
 		float delay = 1f;
-		float delay2 = 3f / 2;
+		float delayBetweenWaves = 3f / 2;
 		float timer = 0;
 		gameStarted = true;
 
@@ -335,7 +335,7 @@ public class GameController : MonoBehaviour
 				droppingBlocks.Add (blockControl);
 			}
 			timer = 0;
-			while (timer < delay2) {
+			while (timer < delayBetweenWaves) {
 				timer += Time.deltaTime;
 				yield return null;
 			}
