@@ -326,7 +326,8 @@ public class GameController : MonoBehaviour
 		}
 		for (int numBlocks = 0; numBlocks < 5; numBlocks++) {
 			for (int x = 0; x < GlobalVariables.NUM_SIDES; x++) {
-				// With 12 rings the limit is 5, which numBlocks never exceeds.
+				// Side 0 gets only the first NUM_RINGS - 6 waves: two on a board of 5 rings (8 in
+				// NUM_RINGS), which leaves its rings 2 to 4 for the three targets.
 				if (x == 0 && numBlocks > GlobalVariables.NUM_RINGS - 7)
 					continue;
 				GameObject blockObj = Instantiate (Block);
